@@ -1,0 +1,18 @@
+using GoogleMobileAds.Api;
+
+namespace GoogleMobileAds.Common {
+    internal interface IGoogleMobileAdsBannerClient {
+        /// <summary>
+        /// The banner must be created before LoadAd, Show or Hide are called on it.
+        /// </summary>
+        void CreateBannerView(string adUnitId, AdSize adSize, AdPosition position);
+
+        void LoadAd(AdRequest request);
+
+        void ShowBannerView();
+
+        void HideBannerView();
+
+        void DestroyBannerView();
+    }
+}

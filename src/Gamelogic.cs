@@ -67,8 +67,8 @@ public class Gamelogic : MonoBehaviour
 	private const int				AD_DISPLAY_PLAY_COUNT	= 2;
 	private const float				AD_DISPLAY_PLAY_TIME	= 30f;
 	/// <summary>
-	/// Compared against in CreateParam to avoid repeating a type, but it is never assigned here, so
-	/// it stays at its default of normal.
+	/// Compared against in CreateParam to avoid repeating a type; CreateParam records each type it
+	/// chooses here.
 	/// </summary>
 	private StageParams.Type		lastParamType;
 	
@@ -279,6 +279,7 @@ public class Gamelogic : MonoBehaviour
 			else
 				currentStageParam.type = StageParams.Type.fast;
 		}
+		lastParamType = currentStageParam.type;
 		
 		
 		switch (currentStageParam.type)

@@ -74,7 +74,7 @@ public static class Program
 		Console.WriteLine("  sound icon colour: " + F(c.r) + " " + F(c.g) + " " + F(c.b));
 		Console.WriteLine("  player: " + (p.mesh.activeSelf ? "shown" : "hidden") + " at " + At(p.transform) + ", effects: " + string.Join(" ", Object.FindObjectsOfType<ParticleSystem>().Where(e => e.isPlaying).Select(e => e.name)));
 		Console.WriteLine("  camera: " + At(s.camera.transform) + ", side walls at " + At(s.world.staticWallLeft) + " " + At(s.world.staticWallRight));
-		Console.WriteLine("  walls: " + string.Join(", ", Object.FindObjectsOfType<Wall>().OrderBy(w => w.transform.position.y).Select(Describe)));
+		Console.WriteLine("  walls:" + string.Join("", Object.FindObjectsOfType<Wall>().OrderBy(w => w.transform.position.y).Select(w => "\n    " + Describe(w))));
 		Console.WriteLine("  playing: " + string.Join(" ", Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.name)));
 		Console.WriteLine("  fps: " + string.Join("", Object.FindObjectsOfType<GUIText>().Select(g => g.text)) + ", music level: " + F(s.analyzer.GetAvgFreq()));
 	}
@@ -86,6 +86,10 @@ public static class Program
 		WallScaling sc = w.GetComponent<WallScaling>();
 		if (mv) d += ", sprite x " + F(mv.spriteTr.localPosition.x);
 		if (sc) d += ", mesh x " + F(sc.mesh.position.x) + " colour " + F(sc.meshRenderer_light.sharedMaterial.color.r) + "/" + F(sc.meshRenderer_light.sharedMaterial.color.b);
-		return d;
+		Transform body = mv ? mv.spriteTr : sc ? sc.mesh : w.transform;
+		Color[] c = body.Find("light").GetComponent<MeshFilter>().sharedMesh.colors;
+		Vector3[] v = body.Find("shadow").GetComponent<MeshFilter>().sharedMesh.vertices;
+		if (c.Length > 0) d += ", vertex colours " + F(c[0].r) + " " + F(c[0].g) + " " + F(c[0].b) + " / " + F(c[1].r) + " " + F(c[1].g) + " " + F(c[1].b);
+		return d + ", shadow vertex 1 at (" + F(v[1].x) + ", " + F(v[1].y) + ")";
 	}
 }

@@ -45,7 +45,7 @@ namespace UnityEngine
 						object v = f.GetValue(c), n;
 						if (v != null && map.TryGetValue(v, out n)) f.SetValue(c, n);
 					}
-			if (clone.activeInHierarchy) clone.Shown(true);
+			foreach (GameObject g in clone.Subtree()) if (g.activeInHierarchy) g.Shown(true);
 			return (Object)map[original];
 		}
 

@@ -5,7 +5,7 @@ public class EasyFontTextMesh : MonoBehaviour
 {
 	public string	Text = "";
 	public bool		IsSimpleText;
-	public string	simpleTexture;
+	internal string	glyphs;
 
-	public void SetSimpleTexture(string glyphs) { simpleTexture = glyphs; }
+	public void SetSimpleTexture(string glyphs) { this.glyphs = glyphs; }
 }

@@ -172,9 +172,14 @@ public class Jobs
 		Assert.True(s.player.FX_Die.isPlaying && g.snd_die.isPlaying && g.music2.isPlaying);
 		Assert.False(g.music.isPlaying);
 		Assert.Contains("ShowFullscreenAd(AdMob, false)", Game.Log.ToString());
+		Transform cam = s.camera.transform;
+		float camY = cam.position.y;
+		Host.Step();
+		Assert.NotEqual(0, cam.position.x);
 		Host.Run(0.9f);
 		Assert.False(s.menu.gameObject.activeSelf);
-		Host.Run(0.2f);
+		Assert.True(cam.position.x == 0 && cam.position.y < camY);
+		Host.Run(0.1f);
 		Assert.True(s.menu.compHighScoreResults.activeInHierarchy);
 		Assert.Equal("4", s.menu.lblScore.Text);
 		Assert.Equal("4", s.menu.lblHighscore2.Text);
@@ -187,13 +192,18 @@ public class Jobs
 	}
 
 	[Fact]
-	public void LeaderboardAndMoreGamesCallThePlugin()
+	public void LeaderboardShowsTheLeaderboard()
 	{
 		Scene s = Game.Start();
 		Game.Press(s.menu.btnLeaderboard);
 		Assert.Contains("PluginManager.social.ShowLeaderboards()", Game.Log.ToString());
 		Assert.True(s.gamelogic.snd_tap.isPlaying);
-		s.gamelogic.snd_tap.Stop();
+	}
+
+	[Fact]
+	public void MoreGamesCallsTheAds()
+	{
+		Scene s = Game.Start();
 		Game.Press(s.menu.btnMoreGames);
 		Assert.Contains("PluginManager.ads.ShowMoreGames()", Game.Log.ToString());
 		Assert.True(s.gamelogic.snd_tap.isPlaying);

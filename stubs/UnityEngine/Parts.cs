@@ -73,7 +73,7 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool		loop = true;
-		public float	duration = 1;
+		float			duration = 1;
 		bool			playing;
 		float			startTime;
 

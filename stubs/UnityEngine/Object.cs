@@ -216,7 +216,7 @@ namespace UnityEngine
 
 		public Transform Find(string child) { return children.FirstOrDefault(c => c.name == child); }
 
-		public void SetParent(Transform p, bool keepWorld)
+		internal void SetParent(Transform p, bool keepWorld)
 		{
 			Vector3 w = position;
 			if (_parent != null) _parent.children.Remove(this);

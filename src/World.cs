@@ -84,7 +84,7 @@ public class World : MonoBehaviour {
 			}
 			
 			// If every candidate of the chosen type fails its side roll or is active, indices is
-			// empty and Random.Range(0, 0) returns 0, which throws on the empty list.
+			// empty: no wall spawns this frame, and the next frame rolls again.
 			List<int> indices = new List<int>();
 			for(int i = 0 ; i < walls.Count ; i++) {
 				if(walls[i].type == type
@@ -94,34 +94,36 @@ public class World : MonoBehaviour {
 				}
 			}
 			
-			wall = walls[indices[UnityEngine.Random.Range(0, indices.Count)]];
-			// Repeating a side lowers its chance by 0.25, so a side chosen four times in a row
-			// cannot be picked again until another side resets it to 1. Scaling walls leave the
-			// chances unchanged.
-			if(type == Wall.eType.normal || type == Wall.eType.moving) {
-				for(int i = 0 ; i < genChance.Length ; i++) {
-					if(i == (int)wall.side) {
-						genChance[i] -= 0.25f;
-					}
-					else {
-						genChance[i] = 1;
+			if(indices.Count > 0) {
+				wall = walls[indices[UnityEngine.Random.Range(0, indices.Count)]];
+				// Repeating a side lowers its chance by 0.25, so a side chosen four times in a row
+				// cannot be picked again until another side resets it to 1. Scaling walls leave the
+				// chances unchanged.
+				if(type == Wall.eType.normal || type == Wall.eType.moving) {
+					for(int i = 0 ; i < genChance.Length ; i++) {
+						if(i == (int)wall.side) {
+							genChance[i] -= 0.25f;
+						}
+						else {
+							genChance[i] = 1;
+						}
 					}
 				}
+				wall.gameObject.SetActive(true);
+				Vector3 generationPos = new Vector3();
+				generationPos.x = 0;
+				generationPos.y = currentHeight;
+				generationPos.z = 0;
+				wall.transform.position = generationPos;
+			
+				// Activate is sent after positioning, so the wall sees its final spawn position.
+				wall.transform.SendMessage("Activate");
+			
+				// Next spawn height is this wall's top plus a random gap, e.g. 40 + 5 + Range(3, 6)
+				// gives 48 to 51.
+				nextObstacleHeight = generationPos.y + wall.height + UnityEngine.Random.Range(Gamelogic.Instance.GetStageParams().minDist, Gamelogic.Instance.GetStageParams().maxDist);
+				generatedWalls++;
 			}
-			wall.gameObject.SetActive(true);
-			Vector3 generationPos = new Vector3();
-			generationPos.x = 0;
-			generationPos.y = currentHeight;
-			generationPos.z = 0;
-			wall.transform.position = generationPos;
-			
-			// Activate is sent after positioning, so the wall sees its final spawn position.
-			wall.transform.SendMessage("Activate");
-			
-			// Next spawn height is this wall's top plus a random gap, e.g. 40 + 5 + Range(3, 6)
-			// gives 48 to 51.
-			nextObstacleHeight = generationPos.y + wall.height + UnityEngine.Random.Range(Gamelogic.Instance.GetStageParams().minDist, Gamelogic.Instance.GetStageParams().maxDist);
-			generatedWalls++;
 		}
 		
 		float camY = camTr.position.y;

@@ -138,6 +138,16 @@ public class Jobs
 		Host.Run(8);
 		Assert.Equal(10, s.world.generatedWalls);
 		Assert.Empty(Game.Walls());
+		// With every pooled normal wall in use, none spawns until they are put back.
+		p.movingWallChance = 0;
+		s.world.generatedWalls = 0;
+		foreach (Wall w in ((System.Collections.Generic.List<Wall>)typeof(World).GetField("walls", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(s.world)).Where(w => w.type == Wall.eType.normal)) {
+			w.gameObject.SetActive(true);
+			w.transform.position = s.camera.transform.position;
+		}
+		Host.Run(3);
+		Assert.DoesNotContain("Exception", Game.Log.ToString());
+		Assert.InRange(s.world.generatedWalls, 1, 10);
 	}
 
 	[Fact]

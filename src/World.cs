@@ -21,7 +21,7 @@ public class World : MonoBehaviour {
 	[HideInInspector]
 	public int generatedWalls;
 	
-	private float[] genChance = new float[3];
+	private float[] genChance = new float[(int)Wall.eSide.MAX];
 	
 	private void Awake() {
 		Instance = this;
@@ -144,7 +144,4 @@ public class World : MonoBehaviour {
 		staticWallLeft.position = new Vector3(staticWallLeft.position.x, camTr.position.y, staticWallLeft.position.z);
 		staticWallRight.position = new Vector3(staticWallRight.position.x, camTr.position.y, staticWallRight.position.z);
 	}
-}
-
-internal class Placeholder {
 }

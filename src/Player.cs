@@ -29,7 +29,7 @@ public class Player : MonoBehaviour
 		
 		// 0.625 (10:16) is the reference aspect. Wider screens slow the climb to match the smaller
 		// orthographic size in PlayerCamera.
-		speedScaleAspectRatio = 0.625f / ((float)Screen.width / (float)Screen.height);
+		speedScaleAspectRatio = 0.625f / ((float)Screen.width / Screen.height);
 		Debug.Log("speedScaleAspectRatio - "+speedScaleAspectRatio);
 		
 		rigidbody2D.MovePosition(pos);
@@ -84,9 +84,7 @@ public class Player : MonoBehaviour
 		float s = Time.fixedDeltaTime;
 		
 		// Reads the physics-resolved x from the last step, not the pos that was requested.
-		float pposX = transform.position.x;
-		float c = Mathf.Abs(pposX - posX);
-		posX = pposX;
+		posX = transform.position.x;
 		
 		velX_Now	+= (velX_Need - velX_Now) * s * 20;
 		

@@ -16,7 +16,7 @@ public class PlayerCamera : MonoBehaviour
 		tr = transform;
 		
 		// Size 6 at the 0.625 aspect grows on narrower screens, so the world width is kept.
-		camera.orthographicSize = 6 * (0.625f / ((float)Screen.width / (float)Screen.height));
+		camera.orthographicSize = 6 * (0.625f / ((float)Screen.width / Screen.height));
 		
 		Vector3 p1 = camera.ScreenToWorldPoint(new Vector3(0, 0, 0));
 		Vector3 p2 = camera.ScreenToWorldPoint(new Vector3(0, Screen.height * 0.23f, 0));

@@ -309,15 +309,15 @@ public class Gamelogic : MonoBehaviour
 				currentStageParam.minDist	= Mathf.Max(2.5f, 3.5f - stage * Random.Range(0.03f, 0.07f));
 				currentStageParam.maxDist	= Mathf.Max(3.5f, 4.5f - stage * Random.Range(0.03f, 0.07f));
 				
-				float[] speedScales2 = {1, 1.04f, 1.08f, 1.12f, 1.16f, 1.2f, 1.24f, 1.28f, 1.32f, 1.36f, 1.39f, 1.42f, 1.44f, 1.46f, 1.49f, 1.52f, 1.55f, 1.57f, 1.6f, 1.65f, 1.7f, 1.75f};
-				currentStageParam.speedScale		= speedScales2[Mathf.Min(stage, speedScales2.Length-1)];
+				float[] movingSpeedScales = {1, 1.04f, 1.08f, 1.12f, 1.16f, 1.2f, 1.24f, 1.28f, 1.32f, 1.36f, 1.39f, 1.42f, 1.44f, 1.46f, 1.49f, 1.52f, 1.55f, 1.57f, 1.6f, 1.65f, 1.7f, 1.75f};
+				currentStageParam.speedScale		= movingSpeedScales[Mathf.Min(stage, movingSpeedScales.Length-1)];
 				
-				float chance = Random.value;
-				// The odds of every wall moving grow with stage. At stage 10, chance < 0.4 gives
-				// 1, and 0.4–0.7 gives 0.5–0.75.
-				if (chance < 0.1f + stage*0.03f)		currentStageParam.movingWallChance	= 1;
-				else if (chance < 0.4f + stage*0.03f)	currentStageParam.movingWallChance	= Random.Range(0.5f, 0.75f);
-				else									currentStageParam.movingWallChance	= Random.Range(0.2f, 0.4f);
+				float movingRoll = Random.value;
+				// The odds of every wall moving grow with stage. At stage 10, movingRoll < 0.4
+				// gives 1, and 0.4–0.7 gives 0.5–0.75.
+				if (movingRoll < 0.1f + stage*0.03f)		currentStageParam.movingWallChance	= 1;
+				else if (movingRoll < 0.4f + stage*0.03f)	currentStageParam.movingWallChance	= Random.Range(0.5f, 0.75f);
+				else										currentStageParam.movingWallChance	= Random.Range(0.2f, 0.4f);
 				
 				currentStageParam.scalingWallChance	= 0;
 				currentStageParam.name = "tricky";
@@ -326,13 +326,13 @@ public class Gamelogic : MonoBehaviour
 			case StageParams.Type.scaling:
 				currentStageParam.minDist	= Mathf.Max(2.5f, 3.5f - stage * Random.Range(0.03f, 0.07f));
 				currentStageParam.maxDist	= Mathf.Max(3.5f, 4.5f - stage * Random.Range(0.03f, 0.07f));
-				float[] speedScales3 = {1, 1.04f, 1.08f, 1.12f, 1.16f, 1.2f, 1.24f, 1.28f, 1.32f, 1.36f, 1.39f, 1.42f, 1.44f, 1.46f, 1.49f, 1.52f, 1.55f, 1.57f, 1.6f, 1.65f, 1.7f, 1.75f};
-				currentStageParam.speedScale		= speedScales3[Mathf.Min(stage, speedScales3.Length-1)];
+				float[] scalingSpeedScales = {1, 1.04f, 1.08f, 1.12f, 1.16f, 1.2f, 1.24f, 1.28f, 1.32f, 1.36f, 1.39f, 1.42f, 1.44f, 1.46f, 1.49f, 1.52f, 1.55f, 1.57f, 1.6f, 1.65f, 1.7f, 1.75f};
+				currentStageParam.speedScale		= scalingSpeedScales[Mathf.Min(stage, scalingSpeedScales.Length-1)];
 				
-				float chance2 = Random.value;
-				if (chance2 < 0.1f + stage*0.03f)		currentStageParam.movingWallChance	= 1;
-				else if (chance2 < 0.4f + stage*0.03f)	currentStageParam.movingWallChance	= Random.Range(0.5f, 0.75f);
-				else									currentStageParam.movingWallChance	= Random.Range(0.2f, 0.4f);
+				float scalingRoll = Random.value;
+				if (scalingRoll < 0.1f + stage*0.03f)		currentStageParam.movingWallChance	= 1;
+				else if (scalingRoll < 0.4f + stage*0.03f)	currentStageParam.movingWallChance	= Random.Range(0.5f, 0.75f);
+				else										currentStageParam.movingWallChance	= Random.Range(0.2f, 0.4f);
 				
 				// A scaling stage makes every wall a scaling wall and also rolls moving walls as
 				// above.
@@ -344,17 +344,17 @@ public class Gamelogic : MonoBehaviour
 				currentStageParam.minDist	= Mathf.Max(2.5f, 3.5f - stage * Random.Range(0.03f, 0.07f));
 				currentStageParam.maxDist	= Mathf.Max(3.5f, 4.5f - stage * Random.Range(0.03f, 0.07f));
 				
-				float[] speedScales4 = {1, 1.037f, 1.074f, 1.111f, 1.148f, 1.185f, 1.222f, 1.259f, 1.296f, 1.333f, 1.363f, 1.393f, 1.423f, 1.455f, 1.485f, 1.52f, 1.56f, 1.6f, 1.65f, 1.7f, 1.75f, 1.8f};
-				currentStageParam.speedScale		= speedScales4[Mathf.Min(stage, speedScales4.Length-1)];
+				float[] movingScalingSpeedScales = {1, 1.037f, 1.074f, 1.111f, 1.148f, 1.185f, 1.222f, 1.259f, 1.296f, 1.333f, 1.363f, 1.393f, 1.423f, 1.455f, 1.485f, 1.52f, 1.56f, 1.6f, 1.65f, 1.7f, 1.75f, 1.8f};
+				currentStageParam.speedScale		= movingScalingSpeedScales[Mathf.Min(stage, movingScalingSpeedScales.Length-1)];
 				
-				float chance3 = Random.value;
-				if (chance3 < 0.1f + stage*0.03f)		currentStageParam.movingWallChance	= 1;
-				else if (chance3 < 0.4f + stage*0.03f)	currentStageParam.movingWallChance	= Random.Range(0.5f, 0.75f);
-				else									currentStageParam.movingWallChance	= Random.Range(0.2f, 0.4f);
+				float movingScalingRoll = Random.value;
+				if (movingScalingRoll < 0.1f + stage*0.03f)			currentStageParam.movingWallChance	= 1;
+				else if (movingScalingRoll < 0.4f + stage*0.03f)	currentStageParam.movingWallChance	= Random.Range(0.5f, 0.75f);
+				else												currentStageParam.movingWallChance	= Random.Range(0.2f, 0.4f);
 				
 				// The same roll variable is reused for an independent second draw.
-				chance3 = Random.value;
-				if (chance3 < 0.3f )									currentStageParam.scalingWallChance	= Random.Range(0.5f, 0.75f);
+				movingScalingRoll = Random.value;
+				if (movingScalingRoll < 0.3f )									currentStageParam.scalingWallChance	= Random.Range(0.5f, 0.75f);
 				else									currentStageParam.scalingWallChance	= Random.Range(0.2f, 0.4f);
 				
 				currentStageParam.name		= "hard";

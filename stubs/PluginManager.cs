@@ -1,6 +1,6 @@
 // Stand-in for the ad, social and analytics plug-in (services not rebuilt): each call writes one
 // log line naming the call and its arguments, and does nothing else. The enums it takes are the
-// game's own (iAd.cs), so they come in as Enum.
+// game's own (PluginManagerEnums.cs), so they come in as Enum.
 using System;
 using System.Collections.Generic;
 using System.Linq;
